@@ -225,7 +225,11 @@ namespace Global {
 		public enum MessageBoxExIcon {
 			Error = 0,
 			Question,
-			Warning
+			Warning,
+			Info,
+			Information,
+			Success,
+			OK
 		}
 
 		public static Size DefaultButtonSize = new Size(80, 25);

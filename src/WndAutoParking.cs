@@ -48,7 +48,7 @@ namespace Global
 
 			// Registered on load and cleared in OnClosing, so core events stop reaching this form
 			// once it closes.
-			Core.Instance.AutoparkingEventHandler = new global::Core.CoreEventHandler(OnCoreEvent);
+			Core.Instance.AutoparkingEventHandler = new Core.CoreEventHandler(OnCoreEvent);
 		}
 
 		#endregion constructor
@@ -68,7 +68,7 @@ namespace Global
 			// thread before any control is touched.
 			if (this.InvokeRequired) // we are in the messaging thread
 			{
-				Core.CoreEventHandler NewEvent = new global::Core.CoreEventHandler(OnCoreEvent);
+				Core.CoreEventHandler NewEvent = new Core.CoreEventHandler(OnCoreEvent);
 				this.Invoke(NewEvent, new object[] { e });
 				return;
 			}
@@ -79,7 +79,7 @@ namespace Global
 			{
 				switch (e.Uint32)
 				{
-					case (UInt32)Spykee.MessageSubtype.BASE_NOT_FOUND :
+					case (UInt32)Core.AutoparkingSubeventType.BASE_NOT_FOUND :
 						Log.Instance.WriteLine("engine msg: BASE NOT FOUND");
 						Log.Instance.WriteLine("auto-parking: status = not found");
 
@@ -101,7 +101,7 @@ namespace Global
 						this.BtCancel.Text = Localization.Instance.GetUIDText("WndAutoParking.Cancel");
 						break;
 
-					case (UInt32)Spykee.MessageSubtype.CHARGING :
+					case (UInt32)Core.AutoparkingSubeventType.CHARGING :
 						Log.Instance.WriteLine("engine msg: CHARGING");
 						Log.Instance.WriteLine("auto-parking: status = done");
 

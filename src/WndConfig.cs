@@ -109,8 +109,8 @@ namespace Global
 			else
 				this.LinkHelp.Click += new EventHandler(LinkHelp_Click);
 
-			Core.Instance.ConfigEventHandler = new global::Core.CoreEventHandler(OnConfigEvent);
-			Core.Instance.LogsEventHandler = new global::Core.CoreEventHandler(OnLogsEvent);
+			Core.Instance.ConfigEventHandler = new Core.CoreEventHandler(OnConfigEvent);
+			Core.Instance.LogsEventHandler = new Core.CoreEventHandler(OnLogsEvent);
 
 			// Robot settings are fetched only for a local admin with the robot on. In that case
 			// Loaded is set when the config reply arrives; in all other cases it is set now.
@@ -277,7 +277,7 @@ namespace Global
 		{
 			if (this.InvokeRequired) // we are in the messaging thread
 			{
-				Core.CoreEventHandler NewEvent = new global::Core.CoreEventHandler(OnLogsEvent);
+				Core.CoreEventHandler NewEvent = new Core.CoreEventHandler(OnLogsEvent);
 				this.Invoke(NewEvent, new object[] { e });
 				return;
 			}
@@ -295,7 +295,7 @@ namespace Global
 		{
 			if (this.InvokeRequired) // we are in the messaging thread
 			{
-				Core.CoreEventHandler NewEvent = new global::Core.CoreEventHandler(OnConfigEvent);
+				Core.CoreEventHandler NewEvent = new Core.CoreEventHandler(OnConfigEvent);
 				this.Invoke(NewEvent, new object[] { e });
 				return;
 			}
