@@ -181,10 +181,9 @@ namespace Global
 		private string GetProgramPath()
 		{
 			string[] Arguments = System.Environment.GetCommandLineArgs();
-			string ExecutablePath = Arguments[0];
-			// Returns the folder part of argv[0] without the trailing backslash; a path with no
-			// backslash makes LastIndexOf return -1 and Substring throw.
-			return ExecutablePath.Substring(0, ExecutablePath.LastIndexOf('\\'));
+			string ExecutablePath = Path.GetFullPath(Arguments[0]);
+			// Returns the folder part of argv[0] without the trailing separator.
+			return ExecutablePath.Substring(0, ExecutablePath.LastIndexOf(Path.DirectorySeparatorChar));
 
 		}
 		//

@@ -25,7 +25,7 @@ namespace Global
 		{
 			try
 			{
-				Bitmap Bitmap = new Bitmap(Filename);
+				Bitmap Bitmap = new Bitmap(Filename.Replace('\\', System.IO.Path.DirectorySeparatorChar));
 				return Bitmap;
 			}
 			catch(Exception Exception)

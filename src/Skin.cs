@@ -56,7 +56,8 @@ namespace Global
         {
             try
             {
-                Bitmap bmp = new Bitmap(Filename);
+                // libgdiplus opens the file itself, so the path takes the platform's separator.
+                Bitmap bmp = new Bitmap(Filename.Replace('\\', System.IO.Path.DirectorySeparatorChar));
                 return bmp;
             }
             catch
@@ -205,6 +206,7 @@ namespace Global
             String[] fnames;
             int i;
             
+            Path = Path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
             if (Directory.Exists(Path) == false)
             {
                 Log.Instance.WriteLine("error: skin folder not found: " + Path);
