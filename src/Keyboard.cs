@@ -121,9 +121,9 @@ namespace Global {
       bLastDown = false;
       bLastSpeed = false;
 
-      // call callback
+      // call callback (speed 1 is the normal speed, as in OnKeyboardTick)
       if (MoveEvent != null)
-          MoveEvent(0, 0, 0);
+          MoveEvent(1, 0, 0);
     }
 
     // called when timer does its tick/event
