@@ -206,8 +206,9 @@ namespace Global {
         // bit 30 - The previous key state. The value is 1 if the key is down before 
         // the message is sent, or it is 0 if the key is up.
         int key_state = (int)Msg.LParam;
-        // Bit 30 of lParam is set on auto-repeat, so holding a key fires only once.
-        if ((key_state & 0x40000000) != 0)
+        // Bit 30 of lParam is set on auto-repeat, so holding a key fires only once. Mono sets it on
+        // every key press, first one included, so there it tells nothing and is not read.
+        if ((key_state & 0x40000000) != 0 && Type.GetType("Mono.Runtime") == null)
           return true;
   
         // left soundboard (buttons F1 up to F8)
