@@ -36,6 +36,19 @@ namespace Global
 			}
 		}
 		//
+		public static void OpenURL(string URL)
+		{
+			// Mono cannot shell-execute a URL; there the desktop's opener takes it.
+			if(Type.GetType("Mono.Runtime") != null)
+			{
+				System.Diagnostics.Process.Start("xdg-open", URL);
+			}
+			else
+			{
+				System.Diagnostics.Process.Start(URL);
+			}
+		}
+		//
 		public static Version GetVersion(string Version)
 		{
 			if(string.IsNullOrEmpty(Version))

@@ -244,7 +244,7 @@ namespace Global
 			URL = URL.Replace("$LANGID", LangTag.ToUpper());
 
 			Log.Instance.WriteLine("opening help link: " + URL);
-			System.Diagnostics.Process.Start(URL);
+			GenericTools.OpenURL(URL);
 		}
 
 		protected override bool

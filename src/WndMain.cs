@@ -528,7 +528,7 @@ namespace Global
                     WindowState = FormWindowState.Minimized;
                     // go to website to update software
                     Log.Instance.WriteLine("opening update link: " + Config.UpdateURL);
-                    System.Diagnostics.Process.Start(Config.UpdateURL);
+                    GenericTools.OpenURL(Config.UpdateURL);
                 }
                 ModalDialogShown = false;
 			}
@@ -552,7 +552,7 @@ namespace Global
                     WindowState = FormWindowState.Minimized;
                     // go to website to update firmware
                     Log.Instance.WriteLine("opening update link: " + Config.UpdateURL);
-                    System.Diagnostics.Process.Start(Config.UpdateURL);
+                    GenericTools.OpenURL(Config.UpdateURL);
                 }
                 ModalDialogShown = false;
             }
