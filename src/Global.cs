@@ -79,11 +79,11 @@ namespace Global {
 			string MethodName = "";
 			string MethodArguments = "";
 
-			// Frame 0 is this method and frame 1 its caller, so frame 2 reports the method that
-			// called the caller, not the one that caught the exception.
+			// Frame 0 is this method and frame 1 its caller, so frame 2, where there is one, reports
+			// the method that called the caller, not the one that caught the exception.
 			StackTrace stackTrace = new StackTrace(true);
 
-			if(stackTrace.FrameCount >= 2) {
+			if(stackTrace.FrameCount > 2) {
 				StackFrame frame = stackTrace.GetFrame(2);
 				MethodBase method = frame.GetMethod();
 				ParameterInfo[] ParamsInfo = method.GetParameters();
