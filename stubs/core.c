@@ -266,10 +266,13 @@ static void *WorkerMain(void *Arg)
 			Robot *r = &Robots[Current];
 			AutoParkingAt = 0;
 			if (r->live[BASE_FOUND]) {
+				/* docked: charging, and deactivated until System_ChargeStop */
 				r->live[CHARGING] = 1;
+				r->live[ACTIVATED] = 0;
 				Trace("auto-parking: base found, charging");
 				Post(AUTOPARKING, CHARGING_ON_BASE, NULL);
 				Post(POWER, (unsigned int)PowerValue(r), NULL);
+				Post(ACTIVATED_CHANGED, 0, NULL);
 			} else {
 				Trace("auto-parking: base not found");
 				Post(AUTOPARKING, BASE_NOT_FOUND, NULL);
