@@ -164,6 +164,7 @@ static int ReadRobots(Robot *Out)
 			if (++n >= MAX_ROBOTS) break;
 			memset(&Out[n], 0, sizeof(Robot));
 			Out[n].live[ACTIVATED] = 1;
+			Out[n].live[ERROR] = -1;
 			continue;
 		}
 		char *Eq = strchr(s, '=');
@@ -235,7 +236,7 @@ static void ApplyFileChanges(void)
 			if (k == BATTERY || k == CHARGING) Post(POWER, (unsigned int)PowerValue(r), NULL);
 			else if (k == ACTIVATED) Post(ACTIVATED_CHANGED, v, NULL);
 			else if (k == SWITCHED_OFF && v) Post(BATTERY_OFF, 1, NULL);
-			else if (k == ERROR && v) {
+			else if (k == ERROR && v >= 0) {
 				Trace("link lost %d", v);
 				Disconnect();
 				Post(CONNECTION_ERROR, v, "link lost");
@@ -398,7 +399,7 @@ int System_Start(const char *URI, const char *Login, const char *Password)
 	}
 	if (i < 0) {
 		Post(CONNECTION_ERROR, Local ? ERROR_TIMEOUT : ERROR_RECIPIENT_NOT_FOUND, "robot not found");
-	} else if (Robots[i].live[ERROR]) {
+	} else if (Robots[i].live[ERROR] >= 0) {
 		Post(CONNECTION_ERROR, Robots[i].live[ERROR], "connection refused");
 	} else if (!AccountMatches(Robots[i].accounts, Login, Password)) {
 		AddLog(&Robots[i], 1, Login);
