@@ -49,7 +49,6 @@ namespace Global
 			// 
 			// BtOK
 			// 
-			this.BtOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.BtOK.Location = new System.Drawing.Point(357, 218);
 			this.BtOK.Name = "BtOK";
 			this.BtOK.Size = new System.Drawing.Size(75, 23);

@@ -33,8 +33,8 @@ namespace Global
 		private int SkinID = -1;
 
 		/// <summary>
-		/// OK carries DialogResult.OK, so the form closes after its click handler runs. A failed
-		/// Check sets this flag so OnClosing cancels that one close.
+		/// When set, OnClosing cancels one close. OK carries no DialogResult (Mono closes a form
+		/// before the click handler of such a button runs): BtOK_Click closes it once both pages pass.
 		/// </summary>
 		private bool CancelClose;
 
@@ -350,13 +350,11 @@ namespace Global
 
 			if (!this.CtrlConsoleConfig.Check())
 			{
-				this.CancelClose = true;
 				return;
 			}
 
 			if (!this.CtrlRobotConfig.Check())
 			{
-				this.CancelClose = true;
 				return;
 			}
 
