@@ -245,6 +245,15 @@ static void ApplyFileChanges(void)
 		}
 }
 
+/* Runs one callback on a thread of its own that ends afterwards, so the runtime that the callback
+ * enters detaches it again: a thread left attached while blocked here keeps Mono's exit waiting. */
+static void *Deliver(void *Arg)
+{
+	CoreEvent *Event = Arg;
+	if (Handler) Handler(Event);
+	return NULL;
+}
+
 static void *WorkerMain(void *Arg)
 {
 	long long NextPoll = 0;
@@ -255,9 +264,9 @@ static void *WorkerMain(void *Arg)
 			Queued *q = QueueHead;
 			QueueHead = q->Next;
 			if (!QueueHead) QueueTail = NULL;
-			CoreEventHandler h = Handler;
+			pthread_t t;
 			pthread_mutex_unlock(&Lock);
-			if (h) h(&q->Event);
+			if (pthread_create(&t, NULL, Deliver, &q->Event) == 0) pthread_join(t, NULL);
 			free(q->Event.Msg);
 			free(q);
 			pthread_mutex_lock(&Lock);
