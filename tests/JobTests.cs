@@ -30,8 +30,9 @@ namespace Global.Tests
 		}
 		static Process Run(string Program, string Folder, string Home)
 		{
-			ProcessStartInfo Info = new ProcessStartInfo(Program, Program.EndsWith(".exe") ? "" : "") { WorkingDirectory = Folder, UseShellExecute = false };
-			if(Program.EndsWith(".exe")) { Info.FileName = "mono"; Info.Arguments = Program; }
+			ProcessStartInfo Info = Program.EndsWith(".exe") ? new ProcessStartInfo("mono", Program) : new ProcessStartInfo(Program);
+			Info.WorkingDirectory = Folder;
+			Info.UseShellExecute = false;
 			Info.EnvironmentVariables["HOME"] = Home;
 			Info.EnvironmentVariables["MONO_IOMAP"] = "all";
 			return Process.Start(Info);
