@@ -43,11 +43,13 @@ namespace Global.Tests
 				if(MainWindow != null) return MainWindow;
 				Prepare();
 				WndMain Window = null;
-				Thread Ui = new Thread(() => { try { Window = new WndMain(); Application.Run(Window); } catch(Exception e) { File.WriteAllText(Folder + "ui.error", e.ToString()); } });
+				Exception Failure = null;
+				Thread Ui = new Thread(() => { try { Window = new WndMain(); Application.Run(Window); } catch(Exception e) { Failure = e; } });
 				Ui.SetApartmentState(ApartmentState.STA);
 				Ui.IsBackground = true;
 				Ui.Start();
-				Until(() => Window != null && Window.IsHandleCreated && Get<SkinButton>(Window, "BtConnect") != null, 20000);
+				Until(() => Failure != null || (Window != null && Window.IsHandleCreated && Get<SkinButton>(Window, "BtConnect") != null), 20000);
+				if(Failure != null) throw new Exception("the console did not start", Failure);
 				MainWindow = Window;
 				Until(() => Find<WndConnect>() != null);
 				return MainWindow;
