@@ -1220,9 +1220,9 @@ namespace Global
                 }
                 if (!IsActivated) {
 					// On deactivation, running media is stopped and a zero move is sent so the
-					// robot does not keep driving on the last command.
+					// robot does not keep driving on the last command (speed 1 is the normal speed).
 					ResetMultimediaServicesState();
-					PadMoveHandler.Instance.Update(0, 0, 0);
+					PadMoveHandler.Instance.Update(1, 0, 0);
 				}
 
                 UpdateGUI();

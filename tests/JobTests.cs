@@ -426,6 +426,12 @@ namespace Global.Tests
 			SetLive("battery", "80");
 			Do(() => Call(Main, "ImgListScreenOverlay_Click", null, EventArgs.Empty));
 			Until(() => Do(() => Main.IsActivated));
+			// reactivated, the pad drives at the normal speed again
+			SkinButton Up = Get<SkinButton>(Get<Pad>(Main, "Pad"), "BtUp");
+			ClearTrace();
+			ClickNow(Up);
+			UntilTraced("System_Move 50 50");
+			ClickNow(Up);
 		}
 
 		[Fact]
