@@ -1073,6 +1073,7 @@ namespace Global
           sb.Append(tmpString);
         }
         Body = sb.ToString().Trim();
+        resp.Close();
       }
       catch (Exception ex)
       {

@@ -444,6 +444,7 @@ namespace Global {
 					sb.Append(tempString);
 				} while(true);
 				Content = sb.ToString();
+				Response.Close();
 			} catch(Exception e) {
 				Log.Instance.WriteLine(e.Message);
 			}

@@ -560,6 +560,7 @@ namespace Global.Tests
 					{
 						HttpListenerContext Context = Server.GetContext();
 						byte[] Body = Encoding.ASCII.GetBytes(Context.Request.QueryString["password"] == "remote1" ? "OK" : "BAD");
+						Context.Response.ContentLength64 = Body.Length;
 						Context.Response.OutputStream.Write(Body, 0, Body.Length);
 						Context.Response.Close();
 					}
@@ -573,6 +574,8 @@ namespace Global.Tests
 			Assert.Contains(Text("WndConfig.InfoID.0"), Answer());
 			Start(() => { Get<TextBox>(Robot, "TBRemotePassword").Text = "wrong"; Call(Robot, "BtVerify_Click", null, EventArgs.Empty); });
 			Assert.Contains(Text("WndConfig.ErrorID.10"), Answer());
+			Start(() => { Get<TextBox>(Robot, "TBRemotePassword").Text = "remote1"; Call(Robot, "BtVerify_Click", null, EventArgs.Empty); });
+			Assert.Contains(Text("WndConfig.InfoID.0"), Answer());
 			Server.Stop();
 			Start(() => Call(Robot, "BtVerify_Click", null, EventArgs.Empty));
 			Assert.Contains(Text("WndConfig.ErrorID.9"), Answer());
