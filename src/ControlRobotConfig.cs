@@ -395,10 +395,6 @@ namespace Global
             DefaultChannel = 1;
         }
       }
-      // Runs after all tokens are read, so an admin password of "admin" can still force remote
-      // connection off.
-      EnableConnectionElements();
-
       // Setting one quality box triggers its handler, which sets the other to the opposite.
       CBGoodImgQuality.Checked = BadImgQuality;
       CBLowImgQuality.Checked = !BadImgQuality;
@@ -411,6 +407,9 @@ namespace Global
         LBAccounts.Items.Add(AccountArray[i].Login);
       }
       UpdateAccountButtons();
+      // Runs after all tokens are read, so an admin password of "admin" can still force remote
+      // connection off.
+      EnableConnectionElements();
 
       {
         WirelessFavorite o = new WirelessFavorite();

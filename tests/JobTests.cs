@@ -541,7 +541,7 @@ namespace Global.Tests
 			ClearTrace();
 			Start(() => Call(Settings, "BtOK_Click", null, EventArgs.Empty));
 			Until(() => Find<WndConfig>() == null);
-			Assert.Equal("System_SetConfig accounts=admin:admin;guest:guest1;kid:x1&direct-remote=1&uid=desk&remote-uid=desk&remote-password=remote1&port-forwarding=&remote-image-format=QVGA&wireless-fav=infra:office::wep:0123456789;infra:home::wpa:homekey123&default-wifi-channel=6", Trace().Single());
+			Assert.Equal("System_SetConfig accounts=admin:admin;guest:guest1;kid:x1&direct-remote=0&uid=desk&remote-uid=desk&remote-password=remote1&port-forwarding=&remote-image-format=QVGA&wireless-fav=infra:office::wep:0123456789;infra:home::wpa:homekey123&default-wifi-channel=6", Trace().Single());
 			// the robot keeps them: the new account logs in
 			Connect("kid", "x1");
 			Until(() => Do(() => Main.IsConnected && Main.Login == "kid"));
