@@ -669,12 +669,14 @@ namespace Global
 
                     nRemoved = 0;
 
-                    // SelectedIndices is read again after every RemoveAt. Index Offset is
-                    // therefore always the first selected row still to handle, and the loop ends
-                    // once only skipped rows remain.
-                    while (ListBoxPlaylist.SelectedIndices.Count > Offset)
+                    // The selected rows are taken once and handled from the highest down, so a
+                    // removal never moves a row still to handle, whether or not the ListBox moves
+                    // its selected indices.
+                    int[] Selected = new int[ListBoxPlaylist.SelectedIndices.Count];
+                    ListBoxPlaylist.SelectedIndices.CopyTo(Selected, 0);
+                    for (Offset = Selected.Length - 1; Offset >= 0; Offset--)
                     {
-                        ID = ListBoxPlaylist.SelectedIndices[Offset];
+                        ID = Selected[Offset];
 
                         Log.Instance.WriteLine("ID = " + ID);
                         Log.Instance.WriteLine("PlayingID = " + PlayingID);
@@ -691,8 +693,8 @@ namespace Global
                         else if (ID == PlayingID)
                         {
                             // The current track is removed only if it is not being uploaded. An
-                            // uploading track is skipped by setting Offset to 1, so it stays in
-                            // the list and the loop goes on with the next selected row.
+                            // uploading track is skipped, so it stays in the list and the loop
+                            // goes on with the next selected row.
                             if (IsSending == false)
                             {
                                 Stop();
@@ -700,7 +702,6 @@ namespace Global
                             else
                             {
                                 // next item
-                                Offset = 1;
                                 continue;
                             }
                         }

@@ -440,10 +440,10 @@ namespace Global.Tests
 			Connected();
 			Playlist List = Get<Playlist>(Main, "Playlist");
 			SkinListBox Box = Get<SkinListBox>(List, "ListBoxPlaylist");
-			string One = File(300000, ".mp3"), Two = File(100000, ".mp3"), Three = File(100000, ".MP3");
-			Start(() => Call(List, "OnDragDrop", Box, Drop(One, File(10, ".txt"), Two, Three, File(8388608, ".mp3"))));
+			string One = File(300000, ".mp3"), Two = File(100000, ".mp3"), Three = File(100000, ".MP3"), Four = File(100000, ".mp3");
+			Start(() => Call(List, "OnDragDrop", Box, Drop(One, File(10, ".txt"), Two, Three, Four, File(8388608, ".mp3"))));
 			Assert.Contains(Text("WndMain.ErrorID.0"), Answer());
-			Assert.Equal(new[] { One, Two, Three, "" }, System.IO.File.ReadAllLines(Folder + "playlist.cfg", Encoding.Unicode));
+			Assert.Equal(new[] { One, Two, Three, Four, "" }, System.IO.File.ReadAllLines(Folder + "playlist.cfg", Encoding.Unicode));
 			ClearTrace();
 			Do(() => Box.SelectedIndex = 0);
 			ClickNow(Get<SkinButton>(List, "BtPlay"));
@@ -452,7 +452,7 @@ namespace Global.Tests
 			Assert.Equal(new[] { "System_UploadFile 64 " + One, "upload done 64 " + One, "System_PlaySound 64", "System_UploadFile 64 " + Two }, Trace().Take(4));
 			Until(() => Trace().Last() == "System_PlaySound 64");
 			ClickNow(Get<SkinButton>(List, "BtPlay"));
-			Do(() => { Box.ClearSelected(); Box.SetSelected(1, true); Call(List, "OnKeyDown", Box, new KeyEventArgs(Keys.Delete)); });
+			Do(() => { Box.ClearSelected(); Box.SetSelected(1, true); Box.SetSelected(3, true); Call(List, "OnKeyDown", Box, new KeyEventArgs(Keys.Delete)); });
 			Assert.Equal(new[] { One, Three, "" }, System.IO.File.ReadAllLines(Folder + "playlist.cfg", Encoding.Unicode));
 			ClearTrace();
 			Do(() => { Box.ClearSelected(); Box.SetSelected(1, true); Call(List, "OnDoubleClick", Box, EventArgs.Empty); });
