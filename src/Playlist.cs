@@ -665,8 +665,6 @@ namespace Global
 
                 try
                 {
-                    Offset = 0;
-
                     nRemoved = 0;
 
                     // The selected rows are taken once and handled from the highest down, so a
