@@ -190,8 +190,8 @@ namespace Global
 			if (NewSel == this.SelectedImg)
 				return;
 			Log.Instance.WriteLine("redraw");
-			// Updated before the selection can be reverted. The nested SelectedIndexChanged then
-			// sees no change and returns at once.
+			// Updated before the selection can be reverted, and a revert stores its index before
+			// setting it, so the nested SelectedIndexChanged sees no change and returns at once.
 			this.SelectedImg = NewSel;
 
 			if (NewSel == 0)
@@ -206,8 +206,8 @@ namespace Global
 				}
 				else
 				{
-					this.LBSelect.SelectedIndex = 1;
 					this.SelectedImg = 1;
+					this.LBSelect.SelectedIndex = 1;
 				}
 			}
 
@@ -221,8 +221,8 @@ namespace Global
 				}
 				else
 				{
-					this.LBSelect.SelectedIndex = 0;
 					this.SelectedImg = 0;
+					this.LBSelect.SelectedIndex = 0;
 				}
 			}
 

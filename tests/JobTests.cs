@@ -520,6 +520,19 @@ namespace Global.Tests
 			Assert.Equal("desk", Do(() => Get<TextBox>(Robot, "TBUID").Text));
 			Assert.Equal(new[] { "admin", "guest" }, Do(() => Get<ListBox>(Robot, "LBAccounts").Items.Cast<string>().ToArray()));
 			Assert.Contains("Login of admin", Do(() => Get<RichTextBox>(Robot, "RTBLogs").Text));
+			// both pages failing their checks: one message, and the robot page stays
+			ListBox Pages = Get<ListBox>(Settings, "LBSelect");
+			TextBox MediaFolder = Get<TextBox>(Get<ControlConsoleConfig>(Settings, "CtrlConsoleConfig"), "TBMediaFolder");
+			string Gone = Path.Combine(Path.GetTempPath(), "media" + Guid.NewGuid().ToString("N")), Kept = Do(() => MediaFolder.Text);
+			Directory.CreateDirectory(Gone);
+			Do(() => { MediaFolder.Text = Gone; Pages.SelectedIndex = 1; });
+			Directory.Delete(Gone);
+			Do(() => Get<TextBox>(Robot, "TBUID").Text = "");
+			Start(() => Pages.SelectedIndex = 0);
+			Assert.Contains(Text("WndConfig.ErrorID.5"), Answer());
+			Assert.Null(Find<Form>(f => f.GetType().Name == "MessageBoxForm"));
+			Assert.Equal(1, Do(() => Pages.SelectedIndex));
+			Do(() => { MediaFolder.Text = Kept; Get<TextBox>(Robot, "TBUID").Text = "desk"; });
 			// a new account: "admin" is refused
 			Start(() => Call(Robot, "BtAccountNew_Click", null, EventArgs.Empty));
 			WndAccountNew Account = Wait<WndAccountNew>();
