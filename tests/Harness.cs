@@ -73,8 +73,11 @@ namespace Global.Tests
 
 		public static T Find<T>(Func<T, bool> Match = null) where T : Form
 		{
-			// read without Invoke: a steady stream of invokes keeps Mono's WinForms timers from firing
-			return Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (Match == null || Match(f)));
+			// read without Invoke: a steady stream of invokes keeps Mono's WinForms timers from firing;
+			// a form opened or closed during the read makes it read again
+			while(true)
+				try { return Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (Match == null || Match(f))); }
+				catch(InvalidOperationException) { }
 		}
 
 		public static T Wait<T>(Func<T, bool> Match = null) where T : Form
