@@ -190,7 +190,7 @@ namespace Global {
             // successfully opened registry key?
             if (BaseKey != null) {
               // access value
-              string Value = BaseKey.GetValue("Joystick" + (j + 1) + "OEMName").ToString();
+              string Value = BaseKey.GetValue("Joystick" + (j + 1) + "OEMName", "").ToString();
 
               // access parent registry key
               KeyName = "System\\CurrentControlSet\\Control\\MediaProperties\\PrivateProperties\\Joystick\\OEM\\" + Value;
@@ -200,7 +200,7 @@ namespace Global {
               }
               else {
                 // get joypad name
-                js.Name = NameKey.GetValue("OEMName").ToString();
+                js.Name = NameKey.GetValue("OEMName", js.Name).ToString();
                 NameKey.Close();
               }
               BaseKey.Close();

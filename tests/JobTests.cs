@@ -222,6 +222,8 @@ namespace Global.Tests
 		[Fact]
 		public void Job08JoypadAxesDriveAndButtonsToggleLeds()
 		{
+			const string Settings = @"System\CurrentControlSet\Control\MediaResources\Joystick\joystick\CurrentJoystickSettings";
+			const string OEM = @"System\CurrentControlSet\Control\MediaProperties\PrivateProperties\Joystick\OEM\TestPad";
 			Connected();
 			try
 			{
@@ -234,11 +236,19 @@ namespace Global.Tests
 				System.IO.File.WriteAllText(Folder + "joypad.cfg", "x = 32767\ny = 32767\nbuttons = 1\n");
 				UntilTraced("System_SetLedState 0 " + (Flash ? 0 : 1));
 				UntilTraced("System_Move 0 0");
+				// a settings key without the joypad's OEM name, then an OEM key without its name: listed as unknown
+				Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Settings).Close();
+				Assert.Equal("Unknown device", ((Joypad.JoypadInfo)new Joypad().GetJoypadList()[0]).Name);
+				using(Microsoft.Win32.RegistryKey Key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Settings)) Key.SetValue("Joystick1OEMName", "TestPad");
+				Microsoft.Win32.Registry.LocalMachine.CreateSubKey(OEM).Close();
+				Assert.Equal("Unknown device", ((Joypad.JoypadInfo)new Joypad().GetJoypadList()[0]).Name);
 			}
 			finally
 			{
 				Do(() => Call(Main, "Joypad_SetID", -1));
 				System.IO.File.Delete(Folder + "joypad.cfg");
+				Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(Settings, false);
+				Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(OEM, false);
 			}
 		}
 
