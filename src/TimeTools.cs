@@ -19,7 +19,7 @@ namespace Global
 		public static uint GetTime()
 		{
 			System.DateTime Today = System.DateTime.UtcNow;
-			System.DateTime ThisYear = System.Convert.ToDateTime("1/1/1970 00:00:00 AM");
+			System.DateTime ThisYear = new System.DateTime(1970, 1, 1);
 			TimeSpan CMP = Today.Subtract(ThisYear);
 
 			// Counts whole seconds only. Example: 1 day 2 h 3 min 4 s gives ((1*24+2)*60+3)*60+4 =

@@ -632,11 +632,16 @@ namespace Global.Tests
 			Connected();
 			try
 			{
+				// on a machine whose calendar is not the Gregorian one, the time is still counted from 1970
 				Do(() => {
+					System.Globalization.CultureInfo Culture = Thread.CurrentThread.CurrentCulture;
+					Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
 					Update.VersionsURL = "http://127.0.0.1:18787/versions";
 					Update.SetLastCheckTime("");
 					Update.UpdateLastVersions();
+					Thread.CurrentThread.CurrentCulture = Culture;
 				});
+				Assert.InRange(long.Parse(Update.GetLastCheckTime()), DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 				Assert.Contains(Text("WndMain.InfoID.0"), Answer(DialogResult.No));
 				Assert.True(Do(() => Update.NewSoftwareAvailable()));
 				Until(() => System.IO.File.ReadAllText(Folder + "gui.cfg").Contains("last-check-time = " + Update.GetLastCheckTime()));
