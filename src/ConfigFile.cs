@@ -433,6 +433,7 @@ namespace Global
 							if (InputLine[Length-1]!=']')
 							{
 								Log.Instance.WriteLine("error at line "+LineCounter+": missing section end tag ']'");
+								Stream.Close();
 								Sections.Clear();
 								return false;
 							}
@@ -447,6 +448,7 @@ namespace Global
 							if (i<0)
 							{
 								Log.Instance.WriteLine("error at line "+LineCounter+": missing '=' tag");
+								Stream.Close();
 								Sections.Clear();
 								return false;
 							}
@@ -461,6 +463,7 @@ namespace Global
 								if (TempAttributeValue.Length<2)
 								{
 									Log.Instance.WriteLine("error at line "+LineCounter+": quote not closed: '"+TempAttributeValue+"'");
+									Stream.Close();
 									Sections.Clear();
 									return false;
 								}
@@ -468,6 +471,7 @@ namespace Global
 								if (TempAttributeValue[TempAttributeValue.Length-1]!='\"')
 								{
 									Log.Instance.WriteLine("error at line "+LineCounter+": quote not closed at end of string: '"+TempAttributeValue+"'");
+									Stream.Close();
 									Sections.Clear();
 									return false;
 								}
@@ -481,6 +485,7 @@ namespace Global
 								if (AttributeName.IndexOf(AttributeString[i].ToString())<0)
 								{
 									Log.Instance.WriteLine("error at line "+LineCounter+": invalid characters for attribute: '"+AttributeString+"'");
+									Stream.Close();
 									Sections.Clear();
 									return false;
 								}

@@ -44,7 +44,10 @@ namespace Global.Tests
 			ConfigFile File = new ConfigFile();
 			Assert.False(File.ReadString(Text));
 			Assert.Equal(0, File.Sections.Count);
-			Assert.False(File.ReadFile(Temp(Text), Encoding.UTF8));
+			string Name = Temp(Text);
+			Assert.False(File.ReadFile(Name, Encoding.UTF8));
+			// and the file is closed again, so it can be written
+			System.IO.File.WriteAllText(Name, "");
 		}
 
 		[Fact]
