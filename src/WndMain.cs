@@ -1685,9 +1685,9 @@ namespace Global
                                               "Generic.OK", DialogResult.OK);
                             break;
                         default:
-                            // Unlisted errors give no message box; local connections reconnect
-                            // silently on the next tick.
-                            if (IsLocalConnection) {
+                            // Unlisted errors give no message box; a local connection started
+                            // with a local URI, the only kind the tick takes, reconnects silently.
+                            if (IsLocalConnection && URI.StartsWith("local:")) {
                                 DoSilentReconnect = true;
                             }
                             break;

@@ -144,6 +144,17 @@ namespace Global.Tests
 			Assert.Null(Find<Form>(f => f.GetType().Name == "MessageBoxForm"));
 			SetLive("error", "-1");
 			Until(() => Do(() => Main.IsConnected && Button("BtConnect").Index == 2));
+			// a remote link that the core reports local: after an unlisted error the connect button works
+			Remote("desk");
+			LogIn("guest", "guest1");
+			Until(() => Do(() => Main.IsConnected));
+			Do(() => Main.IsLocalConnection = true);
+			SetLive("error", "4");
+			Until(() => !Do(() => Main.IsConnected));
+			SetLive("error", "-1");
+			Click("BtConnect");
+			WndConnect Dialog = Wait<WndConnect>();
+			Do(() => Dialog.Close());
 		}
 
 		[Fact]
