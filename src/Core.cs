@@ -206,6 +206,8 @@ namespace Global
 				if(_ConfigFolder == null)
 				{
 					if(IsInstalledApp()){
+						// The base files below are in the program folder; the property fills its field.
+						_ApplicationFolder = ApplicationFolder;
 						_ConfigFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\Spykee\\";
 						if(!Directory.Exists(_ConfigFolder))
 						{
