@@ -293,8 +293,9 @@ namespace Global {
 
     // reset.. if file is reloaded
     public void Reset() {
-      // destroy previous languages
+      // destroy previous languages; none is active until Use is called again
       Languages = null;
+      CurrentID = -1;
 
       // create a member list
       Languages = new List<LangItem>();
