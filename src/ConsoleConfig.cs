@@ -51,6 +51,9 @@ namespace Global
 
 			PortForwardingRule=null;
 
+			ForcedLogin=null;
+			ForcedPassword=null;
+
 			Volume=50;
 
 			LastUpdateCheckDate="";
@@ -207,7 +210,7 @@ namespace Global
 				ForcedPassword=Temp;
 
 			// MotorSpeed is empty unless the file sets it; ForcedLogin and ForcedPassword, which
-			// Reset leaves out, stay null when absent.
+			// Reset clears, stay null when absent.
 			MotorSpeed="";
 			Temp=ConfigFile.Get("","motor-speed");
 			if (!String.IsNullOrEmpty(Temp))

@@ -1036,10 +1036,10 @@ namespace Global
       string URL = Config.CheckCredentialsURL;
       if (string.IsNullOrEmpty(TBUID.Text) || string.IsNullOrEmpty(TBRemotePassword.Text))
         return;
-      URL = URL.Replace("$UID", TBUID.Text);
+      URL = URL.Replace("$UID", Uri.EscapeDataString(TBUID.Text));
       // The copy is taken before the password is substituted, so the log shows the URL without it.
       string LoggedURL = URL;
-      URL = URL.Replace("$PASSWORD", TBRemotePassword.Text);
+      URL = URL.Replace("$PASSWORD", Uri.EscapeDataString(TBRemotePassword.Text));
       Log.Instance.WriteLine("checking credentials at url [" + LoggedURL + "]");
 
       bool ConnectionOK = true;

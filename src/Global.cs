@@ -204,7 +204,8 @@ namespace Global {
 					if(MaxLines >= 100 && nLines >= MaxLines) {
 						string Name = this.Filename;
 						Close();
-						Open(Name);
+						// A failed reopen has been reported to the debug output; the line is dropped.
+						if(!Open(Name)) return;
 					}
 					StreamOut.WriteLine(Text + Message);
 					StreamOut.Flush();

@@ -132,12 +132,12 @@ namespace Global {
       if (!IsActive)
         return;
 
-      // read current keys states
-      bool bLeft = GetAsyncKeyState(VK_LEFT) != 0;
-      bool bRight = GetAsyncKeyState(VK_RIGHT) != 0;
-      bool bUp = GetAsyncKeyState(VK_UP) != 0;
-      bool bDown = GetAsyncKeyState(VK_DOWN) != 0;
-      bool bSpeed = GetAsyncKeyState(VK_SHIFT) != 0;
+      // read current keys states (the high bit is set while a key is down)
+      bool bLeft = (GetAsyncKeyState(VK_LEFT) & 0x8000) != 0;
+      bool bRight = (GetAsyncKeyState(VK_RIGHT) & 0x8000) != 0;
+      bool bUp = (GetAsyncKeyState(VK_UP) & 0x8000) != 0;
+      bool bDown = (GetAsyncKeyState(VK_DOWN) & 0x8000) != 0;
+      bool bSpeed = (GetAsyncKeyState(VK_SHIFT) & 0x8000) != 0;
 
       // check if we have conflicting keys states
       if (bLeft && bRight) {

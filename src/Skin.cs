@@ -124,14 +124,15 @@ namespace Global
         }
 
         /// <summary>
-        /// When the object is missing or of an unknown type, the process ends with exit code 0. The
-        /// Playlist's calls depend on this to never receive null.
+        /// When the object is missing or of an unknown type and ExitOnFailure is set, the process
+        /// ends with exit code 0. The Playlist's calls pass true and depend on this to never receive
+        /// null.
         /// </summary>
         public object RegisterObject(Form Form, String Name, ObjectType Type, bool ExitOnFailure)
         {
             object obj = RegisterObject(Form, Name, Type);
 
-            if (obj == null)
+            if (obj == null && ExitOnFailure)
             {
                 Environment.Exit(0);
             }

@@ -45,9 +45,9 @@ namespace Global
 									{
 										try
 										{
-											// GetValueKind throws when a value is absent. The
-											// catch below then skips the rest of this subkey,
-											// including SMTP Server.
+											// GetValueKind throws when a value is absent; each
+											// value has its own catch, so a missing Email does not
+											// skip SMTP Server.
 											switch(subkey.GetValueKind("Email"))
 											{
 											case RegistryValueKind.String:
@@ -59,7 +59,13 @@ namespace Global
 												ei.Email = (new System.Text.UnicodeEncoding()).GetString((byte[])subkey.GetValue("Email")).TrimEnd(new char[1]);
 												break;
 											}
-
+										}
+										catch(Exception e)
+										{
+											Debug.Write(e.ToString());
+										}
+										try
+										{
 											switch(subkey.GetValueKind("SMTP Server"))
 											{
 											case RegistryValueKind.String:

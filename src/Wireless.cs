@@ -594,15 +594,14 @@ namespace Global
                         }
                     }
 
-                    // The loop ran to the end without a match, so this entry is new. Here power is
-                    // read with int.Parse, not TryParse, so a non-numeric power throws on a new
-                    // network but becomes 0 on a known one.
+                    // The loop ran to the end without a match, so this entry is new. A non-numeric
+                    // power counts as 0, as on a known one.
                     if (i >= WirelessDiscoveredArray.Count)
                     {
                         WirelessDiscovered W = new WirelessDiscovered();
                         W.SSID = Item[0];
                         W.Encryption = Item[1].ToLower();
-                        W.Power = int.Parse(Item[2]);
+                        W.Power = Power;
                         WirelessDiscoveredArray.Add(W);
                     }
                 }

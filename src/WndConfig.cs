@@ -330,6 +330,7 @@ namespace Global
 			else
 			{
 				Core.Instance.ConfigEventHandler = null;
+				Core.Instance.LogsEventHandler = null;
 			}
 		}
 
