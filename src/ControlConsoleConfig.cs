@@ -188,6 +188,7 @@ namespace Global
 				Log.Instance.WriteLine("selected folder: " + FileBrowser.SelectedPath);
 				TBMediaFolder.Text = FileBrowser.SelectedPath;
 			}
+			FileBrowser.Dispose();
 		}
 
 		private bool MotionDetectorTabCheck()

@@ -681,6 +681,8 @@ namespace Global
             brush = System.Drawing.Brushes.Black;
           }
           e.Graphics.DrawString(Login, ItemFont, brush, e.Bounds, StringFormat.GenericDefault);
+          if (ItemFont != LB.Font)
+            ItemFont.Dispose();
         }
       }
     }

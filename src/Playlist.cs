@@ -273,12 +273,15 @@ namespace Global
                 // The current track is drawn in red so it stands out while uploading or playing.
                 if (e.Index == PlayingID)
                 {
-                    e.Graphics.DrawString(text, normalFont, new SolidBrush(Color.FromArgb(200, 0, 0)), e.Bounds);
+                    using (SolidBrush Brush = new SolidBrush(Color.FromArgb(200, 0, 0)))
+                        e.Graphics.DrawString(text, normalFont, Brush, e.Bounds);
                 }
                 else
                 {
-                    e.Graphics.DrawString(text, normalFont, new SolidBrush(ListBoxPlaylist.ForeColor), e.Bounds);
+                    using (SolidBrush Brush = new SolidBrush(ListBoxPlaylist.ForeColor))
+                        e.Graphics.DrawString(text, normalFont, Brush, e.Bounds);
                 }
+                normalFont.Dispose();
             }
         }
 

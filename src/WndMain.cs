@@ -648,11 +648,13 @@ namespace Global
         }
 
         /// <summary>
-        /// Calling this again only swaps the image; the previous bitmap is not disposed here.
+        /// Calling this again swaps the image and disposes of the previous bitmap.
         /// </summary>
         private void ScreenOverlay_Show(string Filename, bool ClickCursor) {
             Log.Instance.WriteLine("ScreenOverlay_Show(" + Filename + ")");
+            Image OldImage = ImgListScreenOverlay.Image;
             ImgListScreenOverlay.Image = GenericTools.LoadBitmap(Filename);
+            if (OldImage != null) OldImage.Dispose();
             ImgListScreenOverlay.BringToFront();
             if (ClickCursor) {
                 ImgListScreenOverlay.Cursor = Cursors.Hand;
@@ -1735,7 +1737,10 @@ namespace Global
                 SmtpClient Client = new SmtpClient(SMTPServer);
 
                 Log.Instance.WriteLine("send mail: begin");
-                Client.Send(Mail);
+                // Disposing the message closes the snapshot it attaches.
+                using (Mail)
+                using (Client)
+                    Client.Send(Mail);
                 Log.Instance.WriteLine("send mail: done");
 
                 return true;
