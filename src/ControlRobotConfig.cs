@@ -602,7 +602,7 @@ namespace Global
       FSOpenFile.RestoreDirectory = true;
       FSOpenFile.CheckFileExists = true;
       FSOpenFile.DefaultExt = "bin";
-      FSOpenFile.Filter = "Firmware file (*.bin)|*.bin|All Files(*.*)|";
+      FSOpenFile.Filter = "Firmware file (*.bin)|*.bin|All Files(*.*)|*.*";
       FSOpenFile.Title = "Open a firmware file";
       if (FSOpenFile.ShowDialog(this) != DialogResult.OK)
       return;
@@ -612,9 +612,10 @@ namespace Global
       IsUploadingFirmware = true;
       MessageBoxEx.Show("WndConfig.WarningID.0", "Generic.Info", MessageBoxEx.MessageBoxExIcon.Information, "Generic.OK", DialogResult.OK);
 
-      // The upload is started first, then the 120 ms timer polls its progress. Each click adds
-      // another Tick handler to the same timer.
+      // The upload is started first, then the 120 ms timer polls its progress. The Tick handler is
+      // removed before it is added, so a later click does not add a second one.
       Core.Instance.UploadFile(FSOpenFile.FileName, Core.FileID.FIRMWARE);
+      Clock.Tick -= new EventHandler(Clock_Tick);
       Clock.Tick += new EventHandler(Clock_Tick);
       Clock.Interval = 120;
       Clock.Enabled = true;

@@ -334,6 +334,13 @@ namespace Global
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                // the icons loaded in WndWirelessNew_Load
+                foreach (Icon LevelIcon in WirelessLevelIcons)
+                    if (LevelIcon != null) LevelIcon.Dispose();
+                if (IconLock != null) IconLock.Dispose();
+            }
             base.Dispose(disposing);
         }
 
