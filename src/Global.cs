@@ -204,7 +204,7 @@ namespace Global {
 					if(MaxLines >= 100 && nLines >= MaxLines) {
 						string Name = this.Filename;
 						Close();
-						// A failed reopen has been reported to the debug output; the line is dropped.
+						// A failed reopen has been reported to the console or debug output; the line is dropped.
 						if(!Open(Name)) return;
 					}
 					StreamOut.WriteLine(Text + Message);
