@@ -197,7 +197,8 @@ namespace Global.Tests
 			{
 				ClearTrace();
 				Do(() => Handler.Update(Case[0], Case[1], Case[2]));
-				Assert.Equal("System_Move " + Case[3] + " " + Case[4], Trace()[0]);
+				// the last line: the 200 ms repeat of the previous values may come in before it
+				Assert.Equal("System_Move " + Case[3] + " " + Case[4], Trace().Last());
 			}
 			Do(() => { Handler.Enabled = false; Handler.Update(1, 1, 0); });
 			Assert.Equal("System_Move 0 0", Trace().Last());
