@@ -419,6 +419,7 @@ namespace Global {
 				return;
 			}
 
+			HttpWebResponse Response = null;
 			try {
 				HttpWebRequest Request = (HttpWebRequest)WebRequest.Create(VersionsURL);
 				// Both timeouts are 2 seconds, so an unreachable server costs the background
@@ -428,7 +429,7 @@ namespace Global {
 				Request.ReadWriteTimeout = 2000;
 				Request.Method = WebRequestMethods.Http.Get;
 
-				HttpWebResponse Response = (HttpWebResponse)Request.GetResponse();
+				Response = (HttpWebResponse)Request.GetResponse();
 				StringBuilder sb = new StringBuilder();
 				Stream stream = Response.GetResponseStream();
 				Byte[] buf = new Byte[8192];
@@ -445,9 +446,12 @@ namespace Global {
 					sb.Append(tempString);
 				} while(true);
 				Content = sb.ToString();
-				Response.Close();
 			} catch(Exception e) {
 				Log.Instance.WriteLine(e.Message);
+			} finally {
+				if(Response != null) {
+					Response.Close();
+				}
 			}
 
 			if(Content != null) {
