@@ -347,9 +347,9 @@ namespace Global
             // the list box is filled keeps both lists parallel.
             AccountArray.Sort(delegate(Account A1, Account A2)
                               {
-                                if (A1.Login == "admin")    // forced admin on top
+                                if (A1.Login == Core.AdminLogin)    // forced admin on top
                                   if (A1.Login != A2.Login) return -1;
-                                if (A2.Login == "admin")    // forced admin on top
+                                if (A2.Login == Core.AdminLogin)    // forced admin on top
                                   if (A1.Login != A2.Login) return 1;
                                 return A1.Login.CompareTo(A2.Login);
                               }
@@ -402,7 +402,7 @@ namespace Global
       for (int i = 0; i < AccountArray.Count; i++)
       {
         // The last account with login "admin" sets AdminPassword, which gates remote connection.
-        if (AccountArray[i].Login == "admin")
+        if (AccountArray[i].Login == Core.AdminLogin)
           AdminPassword = AccountArray[i].Password;
         LBAccounts.Items.Add(AccountArray[i].Login);
       }
@@ -533,7 +533,7 @@ namespace Global
         // The name must be 1..32 characters and pass CheckLocalUID.
         if (TBUID.Text.Length <= 0
         || !StringTools.CheckLocalUID(TBUID.Text)
-        || TBUID.Text.Length > 32)
+        || TBUID.Text.Length > Core.MaxUIDLength)
         {
           MessageBoxEx.Show("WndConfig.ErrorID.5", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);
           TBUID.Focus();
@@ -547,7 +547,7 @@ namespace Global
           // The remote password must be 1..10 characters and pass CheckPassword.
           if (TBRemotePassword.Text.Length <= 0
           || !StringTools.CheckPassword(TBRemotePassword.Text)
-          || TBRemotePassword.Text.Length > 10)
+          || TBRemotePassword.Text.Length > Core.MaxPasswordLength)
           {
             MessageBoxEx.Show("WndConfig.ErrorID.7", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);
             TBRemotePassword.Focus();
@@ -650,7 +650,7 @@ namespace Global
       if (index < 0 || index >= LBAccounts.Items.Count) return;
 
       // The admin account can never be deleted, so its Delete button is disabled.
-      if ((string)LBAccounts.Items[index] == "admin")
+      if ((string)LBAccounts.Items[index] == Core.AdminLogin)
         BtAccountDelete.Enabled = false;
       else
         BtAccountDelete.Enabled = true;
@@ -672,7 +672,7 @@ namespace Global
         {
           string Login = (string)LB.Items[e.Index];
           Font ItemFont;
-          if (Login == "admin")
+          if (Login == Core.AdminLogin)
             ItemFont = new Font(LB.Font, System.Drawing.FontStyle.Bold);
           else
             ItemFont = LB.Font;
@@ -691,7 +691,7 @@ namespace Global
     private void UpdateAccountButtons()
     {
       // The limit is eight accounts, admin included.
-      if (LBAccounts.Items.Count >= 8)
+      if (LBAccounts.Items.Count >= Core.MaxAccounts)
         BtAccountNew.Enabled = false;
       else
         BtAccountNew.Enabled = true;
@@ -733,7 +733,7 @@ namespace Global
       if (index >= 0)
       {
         // Checked again here because the Delete button state is set only on selection change.
-        if (AccountArray[index].Login != "admin")
+        if (AccountArray[index].Login != Core.AdminLogin)
         {
           AccountArray.RemoveAt(index);
           LBAccounts.Items.RemoveAt(index);
@@ -750,7 +750,7 @@ namespace Global
 
       // Admin gets its own dialog that edits only the password. A new admin password can turn
       // remote connection off through EnableConnectionElements.
-      if (AccountArray[index].Login == "admin")
+      if (AccountArray[index].Login == Core.AdminLogin)
       {
         WndAccountAdminEdit Wnd = new WndAccountAdminEdit();
         Wnd.Password = AccountArray[index].Password;
@@ -886,7 +886,7 @@ namespace Global
     private void UpdateWirelessButtons()
     {
       // Disabled once there are more than 8 items, that is 8 user favorites plus the ad-hoc entry.
-      if (LBFavorites.Items.Count > 8)
+      if (LBFavorites.Items.Count > Core.MaxWirelessFavorite)
         BtWirelessNew.Enabled = false;
       else
         BtWirelessNew.Enabled = true;
@@ -980,7 +980,7 @@ namespace Global
     private void EnableConnectionElements()
     {
       // Remote connection is forced off while the admin password is still "admin".
-      if (AdminPassword == "admin")
+      if (AdminPassword == Core.AdminDefaultPassword)
         CBRemoteConnect.Checked = false;
       // The port field is editable only while both forwarding and remote connection are checked.
       TBForwardPort.Enabled = CBForwardPort.Checked && CBRemoteConnect.Checked;
@@ -993,7 +993,7 @@ namespace Global
     {
       // Refuses only when this console is logged in as admin with the password "admin". The
       // message explains why the box was unchecked.
-      if (CBRemoteConnect.Checked == true && Login == "admin" && AdminPassword == "admin")
+      if (CBRemoteConnect.Checked == true && Login == Core.AdminLogin && AdminPassword == Core.AdminDefaultPassword)
       {
         CBRemoteConnect.Checked = false;
         MessageBoxEx.Show("WndConfig.ErrorID.13", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);

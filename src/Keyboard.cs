@@ -212,7 +212,7 @@ namespace Global {
           return true;
   
         // left soundboard (buttons F1 up to F8)
-        int FID = (int)KeyData - 112;
+        int FID = KeyData - Keys.F1;
         if (FID >= 0 && FID < 8) {
           if (SoundEvent != null)
             SoundEvent(FID);
@@ -221,7 +221,7 @@ namespace Global {
         }
         
         // leds (buttons F9, F10, F11)
-        FID = (int)KeyData - 120;
+        FID = KeyData - Keys.F9;
         if (FID >= 0 && FID < 3) {
           if (LedsEvent != null)
             LedsEvent(FID);

@@ -193,7 +193,7 @@ namespace Global
             {
                 // The file is read as UTF-16 (Encoding.Unicode), matching Filelist_Save. If the
                 // file cannot be opened, the playlist simply starts empty.
-                sr = new StreamReader(Core.Instance.ConfigFolder + "playlist.cfg", Encoding.Unicode);
+                sr = new StreamReader(Core.Instance.ConfigFolder + Core.PlaylistFile, Encoding.Unicode);
             }
             catch (Exception caught)
             {
@@ -237,7 +237,7 @@ namespace Global
 
             try
             {
-                sw = new StreamWriter(Core.Instance.ConfigFolder + "playlist.cfg", false, Encoding.Unicode);
+                sw = new StreamWriter(Core.Instance.ConfigFolder + Core.PlaylistFile, false, Encoding.Unicode);
             }
             catch (Exception caught)
             {
@@ -388,10 +388,10 @@ namespace Global
             // The limit is 8 * 1024 * 1024 = 8388608 bytes. A file of exactly that size is
             // rejected too. Only this case sets FileSizeExceeded, which the drop handler counts to
             // show an error box.
-            if (fi.Length >= (8 * 1024 * 1024))
+            if (fi.Length >= Core.MaxPlaylistFileSize)
             {
                 Log.Instance.WriteLine("error: file size exceeded: " + fi.Length + "/" +
-                    ((8 * 1024 * 1024)) + " bytes");
+                    Core.MaxPlaylistFileSize + " bytes");
 
                 FileSizeExceeded = true;
 
@@ -456,7 +456,7 @@ namespace Global
 
                     BtPlay.SetIndex(1);
 
-                    Core.Instance.PlaySound(64);
+                    Core.Instance.PlaySound((int)Core.FileID.MUSIC);
 
                     UpdateGUI();
                 }

@@ -161,7 +161,7 @@ public class SkinSlider: PictureBox
 		if (!IsEnabled) return;
 		MouseIsDown = true;
 		PosXAbs = e.X;
-		Update(0);
+		Update((int)Skin.MouseEvent.MouseDown);
 	}
 
 	private void OnMouseMove(object sender, MouseEventArgs e)
@@ -169,14 +169,14 @@ public class SkinSlider: PictureBox
 		if (!IsEnabled) return;
 		if (!MouseIsDown) return;
 		PosXAbs = e.X;
-		Update(2);
+		Update((int)Skin.MouseEvent.MouseMove);
 	}
 
 	private void OnMouseUp(object sender, MouseEventArgs e)
 	{
 		if (!IsEnabled) return;
 		PosXAbs = e.X;
-		Update(1);
+		Update((int)Skin.MouseEvent.MouseUp);
 		MouseIsDown = false;
 	}
 
@@ -196,7 +196,7 @@ public class SkinSlider: PictureBox
 			i = Width - (int)(Button.Width/2) - 1;
 		}
 
-		if (i != PosXRanged || iMouseEvent != 2)
+		if (i != PosXRanged || iMouseEvent != (int)Skin.MouseEvent.MouseMove)
 		{
 			PosXRanged = i;
 			

@@ -236,7 +236,7 @@ namespace Global
 
             // The SSID must be 1 to 16 characters and pass CheckSSID. A rejected SSID leaves the
             // dialog open, and Favorite is not changed.
-            if ((TBSSID.Text.Length <= 0) || (!StringTools.CheckSSID(TBSSID.Text)) || (TBSSID.Text.Length > 16))
+            if ((TBSSID.Text.Length <= 0) || (!StringTools.CheckSSID(TBSSID.Text)) || (TBSSID.Text.Length > Core.MaxSSIDLength))
             {
                 MessageBoxEx.Show(
                     "WndWirelessEdit.ErrorID.0",		// Invalid SSID
@@ -510,7 +510,7 @@ namespace Global
                     // (25*6)/50 = 3, and anything from about -62 up lands on a higher step. Values
                     // are clamped to the first and last icon, so very weak or very strong readings
                     // still draw.
-                    int WirelessIconId = (W.Power - (-70)) * WirelessLevelIcons.Count / 50;
+                    int WirelessIconId = (W.Power - Core.MinWirelessPower) * WirelessLevelIcons.Count / (Core.MaxWirelessPower - Core.MinWirelessPower);
                     if (WirelessIconId < 0) WirelessIconId = 0;
                     if (WirelessIconId >= WirelessLevelIcons.Count) WirelessIconId = WirelessLevelIcons.Count - 1;
 

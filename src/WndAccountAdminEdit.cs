@@ -47,7 +47,7 @@ namespace Global
 			TBNewPassword1.PasswordChar = '●';
 
 			// The login is fixed because this dialog only changes the admin password.
-			TBLogin.Text = "admin";
+			TBLogin.Text = Core.AdminLogin;
 			TBLogin.ReadOnly = true;
 
 			// Translate to the current language
@@ -87,7 +87,7 @@ namespace Global
 
 			// The new password must be 1–10 characters and pass StringTools.CheckPassword. The
 			// length test runs first, so CheckPassword never sees empty text.
-			if(TBNewPassword0.Text.Length <= 0 || StringTools.CheckPassword(TBNewPassword0.Text) == false || TBNewPassword0.Text.Length > 10)
+			if(TBNewPassword0.Text.Length <= 0 || StringTools.CheckPassword(TBNewPassword0.Text) == false || TBNewPassword0.Text.Length > Core.MaxPasswordLength)
 			{
 				MessageBoxEx.Show("WndAccountAdminEdit.ErrorID.1", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
 				TBNewPassword0.Focus();

@@ -71,7 +71,7 @@ namespace Global
 		void BtOK_Click(object sender, System.EventArgs e)
 		{
 			// Check that the password are correct
-			if(TBPassword.Text.Length <= 0 || StringTools.CheckPassword(TBPassword.Text) == false || TBPassword.Text.Length > 10)
+			if(TBPassword.Text.Length <= 0 || StringTools.CheckPassword(TBPassword.Text) == false || TBPassword.Text.Length > Core.MaxPasswordLength)
 			{
 				MessageBoxEx.Show("WndAccountEdit.ErrorID.0", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
 				TBPassword.Focus();

@@ -66,7 +66,7 @@ namespace Global
 		{
 			// The login must be 1–10 characters and pass StringTools.CheckLogin. "admin" is
 			// refused in any letter case, for example "Admin".
-			if(TBLogin.Text.Length <= 0 || TBLogin.Text.ToLower() == "admin" || StringTools.CheckLogin(TBLogin.Text) == false || TBLogin.Text.Length > 10)
+			if(TBLogin.Text.Length <= 0 || TBLogin.Text.ToLower() == Core.AdminLogin || StringTools.CheckLogin(TBLogin.Text) == false || TBLogin.Text.Length > Core.MaxLoginLength)
 			{
 				MessageBoxEx.Show("WndAccountNew.ErrorID.0", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
 				TBLogin.Focus();
@@ -74,7 +74,7 @@ namespace Global
 			}
 
 			// The password is checked only after the login passes, so one error shows at a time.
-			if(TBPassword.Text.Length <= 0 || StringTools.CheckPassword(TBPassword.Text) == false || TBPassword.Text.Length > 10)
+			if(TBPassword.Text.Length <= 0 || StringTools.CheckPassword(TBPassword.Text) == false || TBPassword.Text.Length > Core.MaxPasswordLength)
 			{
 				MessageBoxEx.Show("WndAccountNew.ErrorID.1", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
 				TBPassword.Focus();

@@ -114,7 +114,7 @@ namespace Global
 
 			// Robot settings are fetched only for a local admin with the robot on. In that case
 			// Loaded is set when the config reply arrives; in all other cases it is set now.
-			if (this.Login != null && this.Login.ToLower() == "admin" && this.IsLocalConnection && !this.IsOff)
+			if (this.Login != null && this.Login.ToLower() == Core.AdminLogin && this.IsLocalConnection && !this.IsOff)
 			{
 				Core.Instance.GetConfig();
 				string Version = Core.Instance.GetFirmwareVersion();

@@ -498,7 +498,7 @@ namespace Global
 				// higher than 65535. Direct addresses skip this check.
 				if(RemoteIsDirect == false) {
 					// check name
-					if(RemoteUID.Length <= 0 || StringTools.CheckLocalUID(RemoteUID) == false || RemoteUID.Length > 32 || RemotePort > 65535) {
+					if(RemoteUID.Length <= 0 || StringTools.CheckLocalUID(RemoteUID) == false || RemoteUID.Length > Core.MaxUIDLength || RemotePort > 65535) {
 						MessageBoxEx.Show("WndConnect.ErrorID.0", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);
 						TBRemoteName.Focus();
 						return;

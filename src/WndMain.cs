@@ -238,7 +238,7 @@ namespace Global
 
             // load console preferences
 
-			Config.Load(Core.Instance.ConfigFolder + "gui.cfg");
+			Config.Load(Core.Instance.ConfigFolder + Core.GUIConfigFile);
 
 			TopMost			= Config.AlwaysOnTop;
 			iVolume100		= Config.Volume;
@@ -248,7 +248,7 @@ namespace Global
 			// localization
 
 			Log.Instance.WriteLine("using language " + Config.Language);
-			History.Instance.Load(Core.Instance.ConfigFolder + "history.cfg");
+			History.Instance.Load(Core.Instance.ConfigFolder + Core.HistoryFile);
 			// Saving straight after loading writes the history file back in its current format.
 			History.Instance.Save();
 			Localization.Instance.Load(Core.Instance.ApplicationFolder + @"data\lang.cfg");
@@ -507,7 +507,7 @@ namespace Global
 			if(OnlineUpdate.Instance.LastCheckTimeChanged == true) {
 				OnlineUpdate.Instance.LastCheckTimeChanged = false;
 				Config.LastUpdateCheckDate = OnlineUpdate.Instance.GetLastCheckTime();
-				Config.Save(Core.Instance.ConfigFolder + "gui.cfg");
+				Config.Save(Core.Instance.ConfigFolder + Core.GUIConfigFile);
 			}
 
             // Each update is proposed at most once per session and never while another modal
@@ -535,7 +535,7 @@ namespace Global
 
 			// Firmware updates are offered only to the admin login; HaveProposedFirmwareUpdate is
 			// cleared on every CONNECTED event, so each connection may propose again.
-			if(!String.IsNullOrEmpty(Login) && Login == "admin" &&
+			if(!String.IsNullOrEmpty(Login) && Login == Core.AdminLogin &&
 			   !HaveProposedFirmwareUpdate &&
 				OnlineUpdate.Instance.NewFirmwareAvailable() &&
 				!String.IsNullOrEmpty(Config.UpdateURL) && ModalDialogShown == false ) {
@@ -879,9 +879,9 @@ namespace Global
                 FileInfo fi = new FileInfo(Filename);
                 // Files of 1024 * 100 = 102400 bytes or more are refused, so the largest accepted
                 // file is 102399 bytes.
-                if (fi.Length >= 1024 * 100) {
+                if (fi.Length >= Core.MaxSoundFXFileSize) {
                     Log.Instance.WriteLine("error: file size exceeded: " +
-                                           fi.Length + "/" + /* max */ 1024 * 100 +
+                                           fi.Length + "/" + Core.MaxSoundFXFileSize +
                                            " bytes");
                     ModalDialogShown = true;
                     Activate();
@@ -1020,8 +1020,7 @@ namespace Global
                 return;
             }
 
-            // Ticks divided by 10^7 gives whole seconds.
-            long now = DateTime.Now.Ticks / 10000000L;
+            long now = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 
             // Negative levels mean charging, so only a real level below the minimum can trigger
             // the prompt, and only after the hold-off time has passed.
@@ -1031,7 +1030,7 @@ namespace Global
 
                 AutoParking_ShowDefault(true);
                 // change detection after user was informed
-                now = DateTime.Now.Ticks / 10000000L;
+                now = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                 ShowAutoParkingAtTime = now + 30;
             }
         }
@@ -1115,9 +1114,9 @@ namespace Global
             Core.Instance.Snapshot(
                 Config.MediaFolder,
                 "spykee_pic");
-            // Sound 16 is played on the robot and camera.wav is played locally as shutter
+            // The snapshot sound is played on the robot and camera.wav is played locally as shutter
             // feedback.
-            Core.Instance.PlaySound(16);
+            Core.Instance.PlaySound((int)Core.FileID.SOUND_EVENT_SNAPSHOT);
 			PlaySound(Core.Instance.ApplicationFolder + @"data\sounds\camera.wav");
 			return true;
 		}
@@ -1132,7 +1131,7 @@ namespace Global
                 Core.Instance.RecordStart(
                     Config.MediaFolder,
                     "spykee_rec");
-    			Core.Instance.PlaySound(17);
+    			Core.Instance.PlaySound((int)Core.FileID.SOUND_EVENT_RECORD);
 
 				PlaySound(Core.Instance.ApplicationFolder + @"data\sounds\bip.wav");
 
@@ -1140,7 +1139,7 @@ namespace Global
 				IsRecording = true;
 			} else {
                 Core.Instance.RecordStop();
-				Core.Instance.PlaySound(17);
+				Core.Instance.PlaySound((int)Core.FileID.SOUND_EVENT_RECORD);
 
 				PlaySound(Core.Instance.ApplicationFolder + @"data\sounds\bip.wav");
 
@@ -1203,9 +1202,9 @@ namespace Global
             else if (e.Type == Core.CoreEventType.AUTOPARKING) {
                 Log.Instance.WriteLine("warning: handling autoparking event in main window: " +
                                        e.Uint32);
-                // Value 2 is ignored; other values fall through to the end of the handler with
+                // CHARGING is ignored; other values fall through to the end of the handler with
                 // only the warning logged.
-                if (e.Uint32 == 2) {
+                if (e.Uint32 == (uint)Core.AutoparkingSubeventType.CHARGING) {
                     return;
                 }
             }
@@ -1282,7 +1281,7 @@ namespace Global
 						Localization.Instance.Use(LanguageID);
 					}
 				}
-				Config.Save(Core.Instance.ConfigFolder + "gui.cfg");
+				Config.Save(Core.Instance.ConfigFolder + Core.GUIConfigFile);
 				// Reapplies the joypad choice, which also stops the current joypad polling.
 				Joypad_SetID(Config.JoypadID);
 			}
@@ -1321,22 +1320,22 @@ namespace Global
 			iVolume100 = 100 * iPos / iRange;
 			string MouseAction = "???";
 			switch(MouseEventType) {
-				case 1:
+				case (int)Skin.MouseEvent.MouseUp:
 					MouseAction = "up";
 					break;
-				case 0:
+				case (int)Skin.MouseEvent.MouseDown:
 					MouseAction = "down";
 					break;
-				case 2:
+				case (int)Skin.MouseEvent.MouseMove:
 					MouseAction = "move";
 					break;
 			}
 			Log.Instance.WriteLine("Volume: " + iVolume100 + "%, mouse action: " + MouseAction);
 			// override default skin mouse event handler
 			CancelEvent = true;
-			// Only mouse-up (type 1) sends the volume to the robot; down and move just update the
+			// Only mouse-up sends the volume to the robot; down and move just update the
 			// stored value.
-			if(MouseEventType == 1) {
+			if(MouseEventType == (int)Skin.MouseEvent.MouseUp) {
 				Core.Instance.SetVolume(iVolume100);
 			}
 		}
@@ -1577,7 +1576,7 @@ namespace Global
 			if(e.Type == Core.CoreEventType.CONNECTED) {
 				
 				// Warns once per manual connect when the default admin/admin credentials are used.
-				if(Login == "admin" && Password == "admin" && DoShowAdminWarning) {
+				if(Login == Core.AdminLogin && Password == Core.AdminDefaultPassword && DoShowAdminWarning) {
 					MessageBoxEx.Show("WndMain.InfoID.9",
 									  "Generic.Info", MessageBoxEx.MessageBoxExIcon.Success,
 									  "Generic.OK", DialogResult.OK);
@@ -1588,7 +1587,7 @@ namespace Global
 
 				// Holds off the low-battery prompt for 8 seconds after connecting, so the first
 				// POWER events can arrive.
-				ShowAutoParkingAtTime = DateTime.Now.Ticks / 10000000L + 8; // seconds
+				ShowAutoParkingAtTime = DateTime.Now.Ticks / TimeSpan.TicksPerSecond + 8; // seconds
 				IsConnected = true;
 
 				// check firmware update
@@ -1784,9 +1783,8 @@ namespace Global
                 if (MotionLevel > Config.DetectThreshold) {
 
                     if (!MotionDetected) {
-                        // Ticks divided by 10^4 gives milliseconds, the unit DetectDelay is
-                        // compared in.
-                        long CurrentTime = (DateTime.Now.Ticks / 10000L);
+                        // In milliseconds, the unit DetectDelay is compared in.
+                        long CurrentTime = (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond);
 
                         // Within DetectDelay of the last alarm a new rise is logged and dropped,
                         // without snapshot, sound or mail.
@@ -1850,7 +1848,7 @@ namespace Global
 				BtMotionLevel.SetIndex(1);
 
 				MotionDetectorEnabled = true;
-				MotionDetectorTimer.Interval = 100;
+				MotionDetectorTimer.Interval = Core.MotionDetectorUpdateInterval;
 				// Removing the handler before adding it ensures that repeated activations attach
 				// it only once.
 				MotionDetectorTimer.Tick -= new System.EventHandler(this.OnMotionDetectorTimer);
@@ -1877,7 +1875,7 @@ namespace Global
 			int ImgCount	= ImgListMotionLevel.Count;
 			// DetectThreshold maps to image 6, for example threshold 30 with level 15 gives index
 			// 3; the result is then clamped to the list.
-			int ImgIndex	= Level100 * 6 / Config.DetectThreshold;
+			int ImgIndex	= Level100 * Core.MotionDetectorWarnImageID / Config.DetectThreshold;
 
 			if (ImgIndex < 0) {
 				ImgIndex = 0;
