@@ -361,12 +361,11 @@ namespace Global
 								AttributeValue=AttributeValue.Substring(1,AttributeValue.Length-2);
 							}
 
-							String TempAttributeName=AttributeName;
-							for (i=0;i<TempAttributeName.Length;i++)
+							for (i=0;i<AttributeName.Length;i++)
 							{ 
-								if (AttributeCharset.IndexOf(TempAttributeName[i].ToString())<0)
+								if (AttributeCharset.IndexOf(AttributeName[i].ToString())<0)
 								{
-									Log.Instance.WriteLine("error at line "+Counter+": invalid characters for attribute: '"+TempAttributeName+"'");
+									Log.Instance.WriteLine("error at line "+Counter+": invalid characters for attribute: '"+AttributeName+"'");
 									Sections.Clear();
 									return false;
 								}
@@ -391,8 +390,6 @@ namespace Global
 			StreamReader Stream;
 			int Length, LineCounter;
 			int i,j;
-			// Same allowed set as AttributeCharset, but this copy is what ReadFile checks against.
-			string AttributeName=@"abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789_-.";
 
 			// try to open file
 			try
@@ -479,12 +476,11 @@ namespace Global
 								TempAttributeValue=TempAttributeValue.Substring(1,TempAttributeValue.Length-2);
 							}
 
-							String AttributeString=TempAttributeName;
-							for (i=0;i<AttributeString.Length;i++)
+							for (i=0;i<TempAttributeName.Length;i++)
 							{ 
-								if (AttributeName.IndexOf(AttributeString[i].ToString())<0)
+								if (AttributeCharset.IndexOf(TempAttributeName[i].ToString())<0)
 								{
-									Log.Instance.WriteLine("error at line "+LineCounter+": invalid characters for attribute: '"+AttributeString+"'");
+									Log.Instance.WriteLine("error at line "+LineCounter+": invalid characters for attribute: '"+TempAttributeName+"'");
 									Stream.Close();
 									Sections.Clear();
 									return false;

@@ -234,14 +234,11 @@ namespace Global
           // Log entries with no numeric code, or with no localized text for their code, are left
           // out of the display.
           if (LogCode < 0) continue;
-          string s2 = "WndConfig.LogID."+LogCode;
-          string s3 = Localization.Instance.GetUIDText(s2);
-          if (string.IsNullOrEmpty(s3)) continue;
-          s = s3;
+          s = Localization.Instance.GetUIDText("WndConfig.LogID." + LogCode);
+          if (string.IsNullOrEmpty(s)) continue;
           for (int j = 0; j<ParamCount; j++)
           {
-            string s4 = "$" + j;
-            s = s.Replace(s4, Tokens[j + 3]);
+            s = s.Replace("$" + j, Tokens[j + 3]);
           }
           RelativeDate = TimeStamp;
           // The subtraction is done on uint and then cast to int. If the log stamp is later than
@@ -276,9 +273,8 @@ namespace Global
         string Value = null;
         if (StringTools.StartsWithEx(Token, "direct-remote=", out Value))
         {
-          // 14 is the length of "direct-remote=". Only "1" enables remote connection.
-          string s1 = Token.Substring(14);
-          if (s1 == "1")
+          // Only "1" enables remote connection.
+          if (Value == "1")
             CBRemoteConnect.Checked = true;
           else
             CBRemoteConnect.Checked = false;

@@ -811,10 +811,7 @@ namespace Global
                 MessageBoxEx.Show(
                     "WndMain.ErrorID.0", "Generic.Error",
                     MessageBoxEx.MessageBoxExIcon.Error,
-                    new object[] {
-                        "Generic.OK",
-                        System.Windows.Forms.DialogResult.OK
-                    });
+                    "Generic.OK", System.Windows.Forms.DialogResult.OK);
             }
 
             if (ListBoxPlaylist.Items.Count > 0)

@@ -259,8 +259,7 @@ public class SkinButton: PictureBox
 		Images = new StateImage[Size];
 		for (int i=0; i<Size; i++)
 		{
-			ref StateImage Img = ref Images[i];
-			Img = (StateImage)tmpArray[i];
+			Images[i] = (StateImage)tmpArray[i];
 		}
 		
 		Index = 0;

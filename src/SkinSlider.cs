@@ -131,7 +131,7 @@ public class SkinSlider: PictureBox
 		Cursor = Cursors.Hand;
 		
 		// init position
-		PosYAbs = (int)((Height-Button.Height)/2);
+		PosYAbs = (Height-Button.Height)/2;
 
 		// mode
 		SizeMode = PictureBoxSizeMode.StretchImage;
@@ -187,13 +187,13 @@ public class SkinSlider: PictureBox
 		// check X range
 		// X
 		i = PosXAbs;
-		if (PosXAbs < (int)(Button.Width/2))
+		if (PosXAbs < Button.Width/2)
 		{
-			i = (int)(Button.Width/2);
+			i = Button.Width/2;
 		}
-		if (PosXAbs >= (Width - (int)(Button.Width/2)))
+		if (PosXAbs >= (Width - Button.Width/2))
 		{
-			i = Width - (int)(Button.Width/2) - 1;
+			i = Width - Button.Width/2 - 1;
 		}
 
 		if (i != PosXRanged || iMouseEvent != (int)Skin.MouseEvent.MouseMove)
@@ -204,7 +204,7 @@ public class SkinSlider: PictureBox
 			if (EventHandler != null)
 			{
 				bool Valid = false;
-				int PosX = PosXRanged - (int)(Button.Width/2);
+				int PosX = PosXRanged - Button.Width/2;
 				int TotalWidth = Width - Button.Width;
 				EventHandler(PosX, TotalWidth, iMouseEvent, ref Valid);
 			}
@@ -220,16 +220,16 @@ public class SkinSlider: PictureBox
 	///</summary>
 	public void SetPos(int Pos100)
 	{
-		int r = (int)((Pos100 * (Width-Button.Width))/100) + (int)Button.Width/2;
+		int r = (Pos100 * (Width-Button.Width))/100 + Button.Width/2;
 		
 		// check X range
-		if (r < (int)(Button.Width/2))
+		if (r < Button.Width/2)
 		{
-			r = (int)(Button.Width/2);
+			r = Button.Width/2;
 		}
-		if (r >= (Width - (int)(Button.Width/2)))
+		if (r >= (Width - Button.Width/2))
 		{
-			r = Width - (int)(Button.Width/2) - 1;
+			r = Width - Button.Width/2 - 1;
 		}
 
 		// save it
@@ -252,7 +252,7 @@ public class SkinSlider: PictureBox
 			return;
 		}
 	
-		Point Location = new Point((int)(PosXRanged - (int)(Button.Width/2)), PosYAbs);
+		Point Location = new Point(PosXRanged - Button.Width/2, PosYAbs);
 
 		if (!IsEnabled && ButtonDisabled != null)
 		{

@@ -80,7 +80,7 @@ namespace Global
 			if(TBOldPassword.Text != this.Password)
 			{
                 // The old password must match Password exactly, including case. Nothing is stored.
-                MessageBoxEx.Show("WndAccountAdminEdit.ErrorID.0", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
+                MessageBoxEx.Show("WndAccountAdminEdit.ErrorID.0", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);
 				TBOldPassword.Focus();
 				return;
 			}
@@ -89,7 +89,7 @@ namespace Global
 			// length test runs first, so CheckPassword never sees empty text.
 			if(TBNewPassword0.Text.Length <= 0 || StringTools.CheckPassword(TBNewPassword0.Text) == false || TBNewPassword0.Text.Length > Core.MaxPasswordLength)
 			{
-				MessageBoxEx.Show("WndAccountAdminEdit.ErrorID.1", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
+				MessageBoxEx.Show("WndAccountAdminEdit.ErrorID.1", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);
 				TBNewPassword0.Focus();
 				return;
 			}
@@ -97,7 +97,7 @@ namespace Global
 			// A mismatch is reported only after the first entry has passed validation.
 			if(TBNewPassword0.Text != TBNewPassword1.Text)
 			{
-				MessageBoxEx.Show("WndAccountAdminEdit.ErrorID.2", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
+				MessageBoxEx.Show("WndAccountAdminEdit.ErrorID.2", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);
 				TBNewPassword0.Focus();
 				return;
 			}

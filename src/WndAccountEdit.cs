@@ -73,7 +73,7 @@ namespace Global
 			// Check that the password are correct
 			if(TBPassword.Text.Length <= 0 || StringTools.CheckPassword(TBPassword.Text) == false || TBPassword.Text.Length > Core.MaxPasswordLength)
 			{
-				MessageBoxEx.Show("WndAccountEdit.ErrorID.0", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
+				MessageBoxEx.Show("WndAccountEdit.ErrorID.0", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);
 				TBPassword.Focus();
 				return;
 			}

@@ -68,7 +68,7 @@ namespace Global
 			// refused in any letter case, for example "Admin".
 			if(TBLogin.Text.Length <= 0 || TBLogin.Text.ToLower() == Core.AdminLogin || StringTools.CheckLogin(TBLogin.Text) == false || TBLogin.Text.Length > Core.MaxLoginLength)
 			{
-				MessageBoxEx.Show("WndAccountNew.ErrorID.0", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
+				MessageBoxEx.Show("WndAccountNew.ErrorID.0", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);
 				TBLogin.Focus();
 				return;
 			}
@@ -76,7 +76,7 @@ namespace Global
 			// The password is checked only after the login passes, so one error shows at a time.
 			if(TBPassword.Text.Length <= 0 || StringTools.CheckPassword(TBPassword.Text) == false || TBPassword.Text.Length > Core.MaxPasswordLength)
 			{
-				MessageBoxEx.Show("WndAccountNew.ErrorID.1", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, new object[2]{"Generic.OK", DialogResult.OK});
+				MessageBoxEx.Show("WndAccountNew.ErrorID.1", "Generic.Error", MessageBoxEx.MessageBoxExIcon.Error, "Generic.OK", DialogResult.OK);
 				TBPassword.Focus();
 				return;
 			}
