@@ -191,7 +191,7 @@ namespace Global
     public void SetLogs(string Msg)
     {
       string[] Lines;
-      string Date;
+      string Logs;
       uint LogDate;
       string s;
       uint RelativeDate;
@@ -199,7 +199,7 @@ namespace Global
 
       Lines = Msg.Split('\n');
       RTBLogs.Text = "";
-      Date = "";
+      Logs = "";
       LogDate = 0;
       for (int i = 0; i<Lines.Length; i++)
       {
@@ -248,10 +248,10 @@ namespace Global
           DateTime d = Now.AddSeconds(-Delta);
           string ds = d.ToString("yyyy/MM/dd HH:mm:ss");
           s = ds + ": " + s;
-          Date += s + "\r\n";
+          Logs += s + "\r\n";
         }
       }
-      RTBLogs.Text = Date;
+      RTBLogs.Text = Logs;
     }
     #endregion
 
@@ -263,7 +263,7 @@ namespace Global
     /// </summary>
     public void SetConfig(string Msg)
     {
-      bool BadImgQuality = false;
+      bool GoodImgQuality = false;
 
       string[] Tokens = Msg.Split('&');
       AccountArray.Clear();
@@ -294,7 +294,7 @@ namespace Global
           // "QVGA" maps to the good quality box, and any other value maps to low. Save writes the
           // same pair back.
           if (Value == "QVGA")
-            BadImgQuality = true;
+            GoodImgQuality = true;
         }
         else if (StringTools.StartsWithEx(Token, "uid=", out Value))
         {
@@ -392,8 +392,8 @@ namespace Global
         }
       }
       // Setting one quality box triggers its handler, which sets the other to the opposite.
-      CBGoodImgQuality.Checked = BadImgQuality;
-      CBLowImgQuality.Checked = !BadImgQuality;
+      CBGoodImgQuality.Checked = GoodImgQuality;
+      CBLowImgQuality.Checked = !GoodImgQuality;
 
       for (int i = 0; i < AccountArray.Count; i++)
       {

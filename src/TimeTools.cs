@@ -18,13 +18,13 @@ namespace Global
 		/// <returns></returns>
 		public static uint GetTime()
 		{
-			System.DateTime Today = System.DateTime.UtcNow;
-			System.DateTime ThisYear = new System.DateTime(1970, 1, 1);
-			TimeSpan CMP = Today.Subtract(ThisYear);
+			System.DateTime Now = System.DateTime.UtcNow;
+			System.DateTime Epoch = new System.DateTime(1970, 1, 1);
+			TimeSpan Elapsed = Now.Subtract(Epoch);
 
 			// Counts whole seconds only. Example: 1 day 2 h 3 min 4 s gives ((1*24+2)*60+3)*60+4 =
 			// 93784.
-			long Time = ((CMP.Days * 24 + CMP.Hours) * 60 + CMP.Minutes) * 60 + CMP.Seconds;
+			long Time = ((Elapsed.Days * 24 + Elapsed.Hours) * 60 + Elapsed.Minutes) * 60 + Elapsed.Seconds;
 			// Clamped rather than wrapped, so the uint cast cannot truncate.
 			if(Time > 0xFFFFFFFF)
 				Time = 0xFFFFFFFF;
