@@ -191,7 +191,7 @@ namespace Global {
       // Returns true to swallow the key, false to let the form handle it.
       Log.Instance.WriteLine("ProcessCmdKey(): " + KeyData);
 
-      // don't don't anything when not active
+      // don't do anything when not active
       if (!IsActive)
         return false;
       
@@ -200,7 +200,7 @@ namespace Global {
         return false;
 
       // handle function keys F1 to F11
-      if (KeyData >= Keys.F1 && KeyData <= Keys.F12 && KeyData != Keys.F12) {
+      if (KeyData >= Keys.F1 && KeyData <= Keys.F11) {
         Log.Instance.WriteLine("discard Fx key");
 
         // bit 30 - The previous key state. The value is 1 if the key is down before 
