@@ -239,7 +239,7 @@ namespace Global {
       // write header (comment)
       DateTime Now = DateTime.Now;
       // Header is a comment line and is not read back as data.
-      w.WriteLine(String.Concat("# file written on ", Now.Year, "/", Now.Month, "/", Now.Day, " ", Now.Hour, ":", Now.Minute, ":", Now.Second));
+      w.WriteLine("# file written on " + Now.Year + "/" + Now.Month + "/" + Now.Day + " " + Now.Hour + ":" + Now.Minute + ":" + Now.Second);
 
       // export all entries
       for (int i = 0; i < Entries.Count; i++) {
