@@ -679,11 +679,15 @@ namespace Global
 
 		#region Multimedia services
 		/// <summary>
-		/// Used on deactivation and on disconnect, so the recording, the VoIP session and the LEDs
-		/// never outlive the state that allowed them.
+		/// Used on deactivation and on disconnect, so the recording, the VoIP session, the LEDs and
+		/// the drive never outlive the state that allowed them.
 		/// </summary>
 		private void ResetMultimediaServicesState() {
 			Leds.Reset();
+			// The pad's buttons go off and a zero move at the normal speed (1) is set, so the
+			// robot does not keep driving on the last command, nor drive off on the next connection
+			Pad.Reset();
+			PadMoveHandler.Instance.Update(1, 0, 0);
 
 			if(IsRecording) {
                 Core.Instance.RecordStop();
@@ -1220,10 +1224,8 @@ namespace Global
                     AutoParkingWindow.Activate(IsActivated);
                 }
                 if (!IsActivated) {
-					// On deactivation, running media is stopped and a zero move is sent so the
-					// robot does not keep driving on the last command (speed 1 is the normal speed).
+					// On deactivation, running media and the drive are stopped.
 					ResetMultimediaServicesState();
-					PadMoveHandler.Instance.Update(1, 0, 0);
 				}
 
                 UpdateGUI();

@@ -175,9 +175,17 @@ namespace Global.Tests
 		{
 			Connected();
 			Pad Pad = Get<Pad>(Main, "Pad");
-			Do(() => { Pad.Reset(); PadMoveHandler.Instance.Update(1, 0, 0); });
+			SkinButton Up = Get<SkinButton>(Pad, "BtUp");
+			ClickNow(Up);
+			UntilTraced("System_Move 50 50");
+			// a disconnect drops the drive: connected again, the robot stands still and the pad shows off
+			Disconnect();
+			Connected();
 			ClearTrace();
-			ClickNow(Get<SkinButton>(Pad, "BtUp"));
+			Thread.Sleep(700);
+			Assert.DoesNotContain("System_Move 50 50", Trace());
+			Assert.Equal(0, Up.Index);
+			ClickNow(Up);
 			Thread.Sleep(700);
 			Assert.True(Trace().Count(l => l == "System_Move 50 50") >= 3, string.Join(";", Trace()) + " enabled=" + PadMoveHandler.Instance.Enabled);
 			ClickNow(Get<SkinButton>(Pad, "BtRight"));
