@@ -185,6 +185,7 @@ namespace Global.Tests
 			Thread.Sleep(700);
 			Assert.DoesNotContain("System_Move 50 50", Trace());
 			Assert.Equal(0, Up.Index);
+			ClearTrace();
 			ClickNow(Up);
 			Thread.Sleep(700);
 			Assert.True(Trace().Count(l => l == "System_Move 50 50") >= 3, string.Join(";", Trace()) + " enabled=" + PadMoveHandler.Instance.Enabled);
